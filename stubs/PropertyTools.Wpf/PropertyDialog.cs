@@ -23,7 +23,7 @@ namespace PropertyTools.Wpf
             Content = panel;
             Width = 400;
             SizeToContent = SizeToContent.Height;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            WindowStartupLocation = WindowStartupLocation.CenterScreen;
         }
     }
 }

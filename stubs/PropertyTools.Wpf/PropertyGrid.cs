@@ -35,7 +35,7 @@ namespace PropertyTools.Wpf
 
             var categories = SelectedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
-                .GroupBy(p => p.GetCustomAttribute<CategoryAttribute>() != null ? p.GetCustomAttribute<CategoryAttribute>().Category : "Misc");
+                .GroupBy(p => (p.GetCustomAttribute<CategoryAttribute>() ?? CategoryAttribute.Default).Category);
 
             foreach (var category in categories)
             {
