@@ -75,6 +75,7 @@ namespace HexGenHexapodSizer
             //find new platform point based on min length, and the angle that the line makes
             Vector3D Distance = new Vector3D();
             Distance = PlatformPoint - BasePoint;
+            Distance.Normalize();
             Distance = Distance * MinLength;
             Point3D newPlatformPoint = new Point3D();
             newPlatformPoint.X = BasePoint.X+ Distance.X;

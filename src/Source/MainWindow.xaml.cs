@@ -255,7 +255,7 @@ namespace HexGenHexapodSizer
                     {
 							if (set.IsArray == false)
 							{
-								if (double.TryParse(set.StringValue, out temp))
+								if (double.TryParse(set.StringValue, out temp) || set.Name == "CarriageToToolOffset")
 								{
 										switch (set.Name)
 										{
@@ -296,7 +296,7 @@ namespace HexGenHexapodSizer
 														break;
 
 											case "CarriageToToolOffset":
-													string[] rawoffset = set.StringValue.Split(',');
+													string[] rawoffset = set.StringValue.Split(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? ';' : ',');
 
                                     try
                                     {
@@ -357,9 +357,13 @@ namespace HexGenHexapodSizer
                             break;
                         }
                     }
-                    if (newHexAdded == true)
+                    if (newHexAdded == true || HexList.Contains(tempHex))
                     {
+                        cfgin.Remove(tempHex.GetHexapodName());
                         SharpConfig.Section newsection = SharpConfig.Section.FromObject<HexapodData>(tempHex.GetHexapodName(), tempHex);
+                        SharpConfig.Setting newset = new SharpConfig.Setting("ReadOnly");
+                            newset.BoolValue = tempHex.GetReadOnly();
+                            newsection.Add(newset);
                         cfgin.Add(newsection);
                     }                    
 
@@ -488,6 +492,9 @@ namespace HexGenHexapodSizer
 
 
             SharpConfig.Section tempHex = SharpConfig.Section.FromObject<HexapodData>(Hexa.SelectedHex.GetHexapodName(), Hexa.SelectedHex);
+            SharpConfig.Setting newset = new SharpConfig.Setting("ReadOnly");
+                newset.BoolValue = Hexa.SelectedHex.GetReadOnly();
+                tempHex.Add(newset);
 
             foreach (SharpConfig.Section section in HexapodConfigurationData)
             {
@@ -563,7 +570,14 @@ namespace HexGenHexapodSizer
 
                 tempCFG.Add(tempHex);
                 string sFilePath = fileDialog.FileName;
-                tempCFG.SaveToFile(sFilePath);
+                try
+                {
+                    tempCFG.SaveToFile(sFilePath);
+                }
+                catch
+                {
+                    MessageBox.Show("Cannot export hexapod " + Hexa.SelectedHex.GetHexapodName() + " to file " + sFilePath + ".","Hexapod Export Failed",MessageBoxButton.OK);
+                }
             }
         }
 
