@@ -19,7 +19,7 @@ namespace HexGenHexapodSizer
         /// This is the height of the platform rotary pivot when the platform is 
         /// centered
         /// </summary>
-        public static readonly DependencyProperty NominalCarriagePivotZHeightProperty = DependencyPropertyEx.Register<double, HexaPod>("NominalCarriagePivotZHeightProperty", 179.6, (s, e) => s.UpdateGeometry());
+        public static readonly DependencyProperty NominalCarriagePivotZHeightProperty = DependencyPropertyEx.Register<double, HexaPod>("NominalCarriagePivotZHeight", 179.6, (s, e) => s.UpdateGeometry());
 
         /// <summary>
         /// This is the orientation of the platform, in terms of roll,pitch and yaw
@@ -185,9 +185,9 @@ namespace HexGenHexapodSizer
             _PitchRotation3D.Angle = Angles.Y;
             _RollRotation3D.Angle = Angles.X;
 
-            _TransLatePlatformCoord.OffsetX = Positions.X;
-            _TransLatePlatformCoord.OffsetY = Positions.Y;
-            _TransLatePlatformCoord.OffsetZ = Positions.Z;
+            _TranslatePlatformCoord.OffsetX = Positions.X;
+            _TranslatePlatformCoord.OffsetY = Positions.Y;
+            _TranslatePlatformCoord.OffsetZ = Positions.Z;
             Vector3D TempAngle = new Vector3D();
             Vector3D TempLinear = new Vector3D();
             // see if the lengths are in range... if not the platform at this point tries to perform
@@ -211,9 +211,9 @@ namespace HexGenHexapodSizer
                     _YawRotation3D.Angle = _CurrentAngleVector.Z;
                     _PitchRotation3D.Angle = _CurrentAngleVector.Y;
                     _RollRotation3D.Angle = _CurrentAngleVector.X;
-                    _TransLatePlatformCoord.OffsetX = _CurrentToolPosition.X;
-                    _TransLatePlatformCoord.OffsetY = _CurrentToolPosition.Y;
-                    _TransLatePlatformCoord.OffsetZ = _CurrentToolPosition.Z;
+                    _TranslatePlatformCoord.OffsetX = _CurrentToolPosition.X;
+                    _TranslatePlatformCoord.OffsetY = _CurrentToolPosition.Y;
+                    _TranslatePlatformCoord.OffsetZ = _CurrentToolPosition.Z;
                     ValidPosition = false;
                 }
             }
@@ -321,9 +321,9 @@ namespace HexGenHexapodSizer
             _RollRotation3D.Angle = _CurrentAngleVector.X;
             _PitchRotation3D.Angle = _CurrentAngleVector.Y;
             _YawRotation3D.Angle = _CurrentAngleVector.Z;
-            _TransLatePlatformCoord.OffsetX = _CurrentToolPosition.X;
-            _TransLatePlatformCoord.OffsetY = _CurrentToolPosition.Y;
-            _TransLatePlatformCoord.OffsetZ = _CurrentToolPosition.Z;
+            _TranslatePlatformCoord.OffsetX = _CurrentToolPosition.X;
+            _TranslatePlatformCoord.OffsetY = _CurrentToolPosition.Y;
+            _TranslatePlatformCoord.OffsetZ = _CurrentToolPosition.Z;
 
         }
         private bool FindMax(ref Vector3D TargetLinear, ref Vector3D TargetAngle, ref Vector3D CurrentLinear, ref Vector3D CurrentAngle)
@@ -333,7 +333,7 @@ namespace HexGenHexapodSizer
             Vector3D LinearError = new Vector3D();
             Vector3D AngleError = new Vector3D();
 
-            Vector3D WorkingAngleError = new Vector3D();
+            Vector3D WorkingAngle = new Vector3D();
             Vector3D WorkingLinear = new Vector3D();
 
         
@@ -355,27 +355,27 @@ namespace HexGenHexapodSizer
             {
               
                 Complete = false;
-                WorkingAngleError = CurrentAngle + (TargetAngle - CurrentAngle) / 2;
+                WorkingAngle = CurrentAngle + (TargetAngle - CurrentAngle) / 2;
             }
             else
             {
-                WorkingAngleError = CurrentAngle;
+                WorkingAngle = CurrentAngle;
             }
 
             while (!Complete)
             {
 
-                if (CheckLength(WorkingAngleError, WorkingLinear))
+                if (CheckLength(WorkingAngle, WorkingLinear))
                 {
 
-                    CurrentAngle = WorkingAngleError;
+                    CurrentAngle = WorkingAngle;
                     CurrentLinear = WorkingLinear;
 
                 }
                 else
                 {
                     TargetLinear = WorkingLinear;
-                    TargetAngle = WorkingAngleError;
+                    TargetAngle = WorkingAngle;
                 }
 
                 Complete = FindMax(ref TargetLinear, ref TargetAngle, ref CurrentLinear, ref CurrentAngle);
@@ -392,9 +392,9 @@ namespace HexGenHexapodSizer
             _PitchRotation3D.Angle = TargetAngle.Y;
             _RollRotation3D.Angle = TargetAngle.X;
 
-            _TransLatePlatformCoord.OffsetX = TargetLinear.X;
-            _TransLatePlatformCoord.OffsetY = TargetLinear.Y;
-            _TransLatePlatformCoord.OffsetZ = TargetLinear.Z;
+            _TranslatePlatformCoord.OffsetX = TargetLinear.X;
+            _TranslatePlatformCoord.OffsetY = TargetLinear.Y;
+            _TranslatePlatformCoord.OffsetZ = TargetLinear.Z;
 
        
             // see if the lengths are in range... if not / the platform at this point tries to perform
@@ -416,14 +416,14 @@ namespace HexGenHexapodSizer
             return true;
         }
 
-        public void UdateOffset( Object sender, EventArgs e)
+        public void UpdateOffset( Object sender, EventArgs e)
         {
 
             //Angle Vector for animation
-            myPointAnimation.AutoReverse = false;
-            myPointAnimation.From = (Point3D)_CurrentAngleVector;
-            myPointAnimation.To = SelectedHex.AngleVector;
-            myPointAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
+            myAngleAnimation.AutoReverse = false;
+            myAngleAnimation.From = (Point3D)_CurrentAngleVector;
+            myAngleAnimation.To = SelectedHex.AngleVector;
+            myAngleAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
 
             // Translate
             myPositionAnimation.AutoReverse = false;
@@ -431,19 +431,19 @@ namespace HexGenHexapodSizer
             myPositionAnimation.To = SelectedHex.ToolFramePosition;
             myPositionAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
 
-            BeginAnimation(HexaPod.AngleVectorProperty, myPointAnimation);
+            BeginAnimation(HexaPod.AngleVectorProperty, myAngleAnimation);
             BeginAnimation(HexaPod.ToolPositionProperty, myPositionAnimation);
             
         }
 
 
-        public void UdateOrientation(Object sender, EventArgs e)
+        public void UpdateOrientation(Object sender, EventArgs e)
         {
             //Angle Vector for animation
-            myPointAnimation.AutoReverse = false;
-            myPointAnimation.From = (Point3D)_CurrentAngleVector;
-            myPointAnimation.To = SelectedHex.AngleVector;
-            myPointAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
+            myAngleAnimation.AutoReverse = false;
+            myAngleAnimation.From = (Point3D)_CurrentAngleVector;
+            myAngleAnimation.To = SelectedHex.AngleVector;
+            myAngleAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
 
             // Translate
             myPositionAnimation.AutoReverse = false;
@@ -451,7 +451,7 @@ namespace HexGenHexapodSizer
             myPositionAnimation.To = SelectedHex.ToolFramePosition;
             myPositionAnimation.Duration = new Duration(TimeSpan.FromSeconds(1.0));
 
-            BeginAnimation(HexaPod.AngleVectorProperty, myPointAnimation);
+            BeginAnimation(HexaPod.AngleVectorProperty, myAngleAnimation);
             BeginAnimation(HexaPod.ToolPositionProperty, myPositionAnimation);
         
         }
@@ -486,7 +486,7 @@ namespace HexGenHexapodSizer
         Vector3D _CurrentToolPosition = new Vector3D(0, 0, 0);
 
 
-        Point3DAnimation myPointAnimation = new Point3DAnimation();
+        Point3DAnimation myAngleAnimation = new Point3DAnimation();
         Point3DAnimation myPositionAnimation = new Point3DAnimation();
         Point3DAnimation myBaseAnimation = new Point3DAnimation();
 
@@ -504,7 +504,7 @@ namespace HexGenHexapodSizer
 
 
         CombinedManipulator _TopManip = new CombinedManipulator();
-        TranslateTransform3D _TransLatePlatformCoord   = new TranslateTransform3D();
+        TranslateTransform3D _TranslatePlatformCoord   = new TranslateTransform3D();
 
 
 #endregion
@@ -515,13 +515,13 @@ namespace HexGenHexapodSizer
         public HexaPod()
         {
             List<String> names = new List<string>();
-            myPointAnimation.From = new Point3D(0, 0, 0);
-            myPointAnimation.To = new Point3D(0, 0, 0);
+            myAngleAnimation.From = new Point3D(0, 0, 0);
+            myAngleAnimation.To = new Point3D(0, 0, 0);
             // respond to hex selection activity
             SelectedHex.HexConfigChanged += new EventHandler(UpdateHex);
             // respond to hex motion activity
-            SelectedHex.HexOrientationChanged += new EventHandler(UdateOrientation);
-            SelectedHex.HexOffsetChanged += new EventHandler(UdateOffset);
+            SelectedHex.HexOrientationChanged += new EventHandler(UpdateOrientation);
+            SelectedHex.HexOffsetChanged += new EventHandler(UpdateOffset);
 
 
             // Location values for the Rotary transforms
@@ -552,7 +552,7 @@ namespace HexGenHexapodSizer
 
             // build the platform transformation group
 
-            _myTransform3DGroup.Children.Add(_TransLatePlatformCoord);
+            _myTransform3DGroup.Children.Add(_TranslatePlatformCoord);
             _myTransform3DGroup.Children.Add(_YawTransform3D);
             _myTransform3DGroup.Children.Add(_PitchTransform3D);
             _myTransform3DGroup.Children.Add(_RollTransform3D);
@@ -578,8 +578,8 @@ namespace HexGenHexapodSizer
             // respond to hex selection activity
             SelectedHex.HexConfigChanged += new EventHandler(UpdateHex);
             // respond to hex motion activity
-            SelectedHex.HexOrientationChanged += new EventHandler(UdateOrientation);
-            SelectedHex.HexOffsetChanged += new EventHandler(UdateOffset);
+            SelectedHex.HexOrientationChanged += new EventHandler(UpdateOrientation);
+            SelectedHex.HexOffsetChanged += new EventHandler(UpdateOffset);
           
             // set our geometry
             UpdateGeometry();

@@ -236,7 +236,7 @@ namespace HexGenHexapodSizer
                 if (_AngleVector != value)
                 {
                     _AngleVector = value;
-                    OnOnHexOrientationChanged(EventArgs.Empty);  
+                    OnHexOrientationChanged(EventArgs.Empty);  
                 }
                 
             }
@@ -251,7 +251,7 @@ namespace HexGenHexapodSizer
             set 
             { 
                 _ToolFramePosition = value;
-                OnOnHexOrientationChanged(EventArgs.Empty);
+                OnHexOrientationChanged(EventArgs.Empty);
             }
         }
 
@@ -279,7 +279,7 @@ namespace HexGenHexapodSizer
 
         public event EventHandler HexOrientationChanged;
 
-        protected virtual void OnOnHexOrientationChanged(EventArgs e)
+        protected virtual void OnHexOrientationChanged(EventArgs e)
         {
             EventHandler handler = HexOrientationChanged;
             if (handler != null)
@@ -291,7 +291,7 @@ namespace HexGenHexapodSizer
         //event change for offset
         public event EventHandler HexOffsetChanged;
 
-        protected virtual void OnOnHexOffsetChanged(EventArgs e)
+        protected virtual void OnHexOffsetChanged(EventArgs e)
         {
             EventHandler handler = HexOffsetChanged;
             if (handler != null)

@@ -232,25 +232,25 @@ namespace HexGenHexapodSizer
                 HexList.Clear();
             }
 
-            SharpConfig.Configuration settementConfig;
+            SharpConfig.Configuration sourceConfig;
 
             if (importmode != 0)
-                settementConfig = importCFG;
+                sourceConfig = importCFG;
             else
-                settementConfig = cfgin;
+                sourceConfig = cfgin;
 
 
-            foreach (SharpConfig.Section obj in settementConfig)
+            foreach (SharpConfig.Section section in sourceConfig)
             {
                 HexapodData tempHex = new HexapodData();
 
 
                 newHexAdded=true;
-                tempHex.SetHexapodName(obj.Name);
+                tempHex.SetHexapodName(section.Name);
 
 
 
-                foreach (SharpConfig.Setting set in obj)
+                foreach (SharpConfig.Setting set in section)
                 {
                     {
 							if (set.IsArray == false)
@@ -382,14 +382,14 @@ namespace HexGenHexapodSizer
 
             if (HexapodModel.SelectedItem!=null)
             {
-                string indexHexapod = HexapodModel.SelectedItem.ToString();
-                foreach (HexapodData index in HexList)
+                string selectedName = HexapodModel.SelectedItem.ToString();
+                foreach (HexapodData hex in HexList)
                 {
-                  if (index.GetHexapodName() == indexHexapod)
+                  if (hex.GetHexapodName() == selectedName)
                   {
-                    Hexa.SelectedHex = index;
+                    Hexa.SelectedHex = hex;
                     DataContext = Hexa.SelectedHex;
-                    if (index.GetReadOnly() == false)
+                    if (hex.GetReadOnly() == false)
                     {
                         DeleteHexapod.IsEnabled = true;
                     }
@@ -436,10 +436,10 @@ namespace HexGenHexapodSizer
 
                 // Query the list of current hexapod names to see if it doesn't already exist, if it doesn't create a new section and store it
 
-                int iindex = HexList.FindIndex(x => x.GetHexapodName() == HexName);
+                int existingIndex = HexList.FindIndex(x => x.GetHexapodName() == HexName);
 
 
-                if (iindex < 0)
+                if (existingIndex < 0)
                 {
                     HexapodData newelement = new HexapodData();
 
