@@ -226,10 +226,8 @@ namespace HexGenHexapodSizer
         {
             Vector3D CurrentLinear = new Vector3D();
             Vector3D TargetLinear = new Vector3D();
-            Vector3D TargetAngle = new Vector3D();
             Vector3D CurrentAngle = new Vector3D();
             Vector3D WorkingAngle = new Vector3D();
-            Vector3D WorkingLinear = new Vector3D();
              // Angles
             
             CurrentLinear = _CurrentToolPosition;
@@ -277,43 +275,37 @@ namespace HexGenHexapodSizer
             // Positions
             CurrentLinear = _CurrentToolPosition;
             CurrentAngle = WorkingAngle;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.X += 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MaxLinear.X = CurrentLinear.X;
 
             CurrentLinear = _CurrentToolPosition;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.X -= 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MinLinear.X = CurrentLinear.X;
 
             CurrentLinear = _CurrentToolPosition;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.Y += 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MaxLinear.Y = CurrentLinear.Y;
 
             CurrentLinear = _CurrentToolPosition;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.Y -= 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MinLinear.Y = CurrentLinear.Y;
 
             CurrentLinear = _CurrentToolPosition;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.Z += 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MaxLinear.Z = CurrentLinear.Z;
 
             CurrentLinear = _CurrentToolPosition;
-            WorkingLinear = CurrentLinear;
-            TargetLinear = WorkingLinear;
+            TargetLinear = CurrentLinear;
             TargetLinear.Z -= 2 * SelectedHex.StrutTravel;
             FindMax(ref TargetLinear, ref CurrentAngle, ref CurrentLinear, ref WorkingAngle);
             MinLinear.Z = CurrentLinear.Z;
@@ -514,7 +506,6 @@ namespace HexGenHexapodSizer
         /// </summary>
         public HexaPod()
         {
-            List<String> names = new List<string>();
             myAngleAnimation.From = new Point3D(0, 0, 0);
             myAngleAnimation.To = new Point3D(0, 0, 0);
             // respond to hex selection activity
@@ -644,8 +635,7 @@ namespace HexGenHexapodSizer
            
 
             // calculate the minimum strut length for this platform
-            Vector3D len = new Vector3D();
-            len = Point3D.Subtract(_BasePoints[0], _PlatformPoints[0]);
+            Vector3D len = Point3D.Subtract(_BasePoints[0], _PlatformPoints[0]);
 
             MinStrutLength = len.Length - SelectedHex.StrutTravel/2;
 

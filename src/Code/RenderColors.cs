@@ -14,9 +14,7 @@ namespace HexGenHexapodSizer
 
         public RenderColors()
         {
-            _TopFadeColor = new Color();
             _TopFadeColor = Color.FromArgb(0, 189, 210, 217);
-            _BottomFadeColor = new Color();
             _BottomFadeColor = Color.FromArgb(0, 148, 154, 156);
         }
 

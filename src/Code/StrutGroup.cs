@@ -73,8 +73,7 @@ namespace HexGenHexapodSizer
         private void UpdateLength()
         {
             //find new platform point based on min length, and the angle that the line makes
-            Vector3D Distance = new Vector3D();
-            Distance = PlatformPoint - BasePoint;
+            Vector3D Distance = PlatformPoint - BasePoint;
             Distance.Normalize();
             Distance = Distance * MinLength;
             Point3D newPlatformPoint = new Point3D();
@@ -156,8 +155,7 @@ namespace HexGenHexapodSizer
             var meshBuilderMovingStrut = new MeshBuilder(false, false);
 
             //if strut is out of bounds, make it red
-            Vector3D lengthBetweenPoints = new Vector3D();
-            lengthBetweenPoints = PlatformPoint - BasePoint;
+            Vector3D lengthBetweenPoints = PlatformPoint - BasePoint;
             //if length is greater than tolerance, or less than tol
 
             if (lengthBetweenPoints.Length + 0.002 > StrutTravel + MinLength || lengthBetweenPoints.Length - 0.002 < MinLength)

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using HexGenHexapodSizer.Properties;
 using Microsoft.Win32;
-using Point = System.Windows.Point;
 using System.IO;
 using System.Reflection;
 using HelixToolkit.Wpf;
@@ -45,8 +44,6 @@ namespace HexGenHexapodSizer
             // Load from the configuration file in the settings.  If not there, load the default data from the executable.
             byte[] HexCFGdata = HexGenHexapodSizer.Properties.Resources.HexCFG;
             String HexCFG = Encoding.Default.GetString(HexCFGdata);
-
-            String ResourceFile = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Resources\HexCfg.dat";
 
             try
             {
@@ -441,11 +438,9 @@ namespace HexGenHexapodSizer
 
                 if (existingIndex < 0)
                 {
-                    HexapodData newelement = new HexapodData();
-
                     // All new parameters are populated with what is in the current parameters, then writen
 
-                    newelement = Hexa.SelectedHex.Copy();
+                    HexapodData newelement = Hexa.SelectedHex.Copy();
                     newelement.SetReadOnly(false);
                     newelement.SetHexapodName(HexName);
 
@@ -590,8 +585,6 @@ namespace HexGenHexapodSizer
         {
             PropertyTools.Wpf.PropertyDialog dlg = new PropertyTools.Wpf.PropertyDialog{DataContext = CfgDisplay};
             dlg.ShowDialog();
-            var gradientpt1 = new Point(0.0, 0.0);
-            var gradientpt2 = new Point(0.0, this.Viewprt.DesiredSize.Height);
             this.Viewprt.Background = new LinearGradientBrush(CfgDisplay.TopFadeColor,CfgDisplay.BottomFadeColor,90);
             Settings.Default.BottomColor = CfgDisplay.BottomFadeColor;
             Settings.Default.TopColor = CfgDisplay.TopFadeColor;
